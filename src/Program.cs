@@ -47,27 +47,32 @@ namespace Linq___1
             
             foreach(var student in studenti)
             {
+                Console.WriteLine(student);
             }
 
             var query = studenti.Select(st => new Klasa1(st.godina, st.ime));
             foreach(var st in query)
             {
+                Console.WriteLine(st.godina + " " + st.ime);
             }
 
             var gradovi = studenti.Select(s => s.mesto);
             foreach(var mesto in gradovi)
             {
+                Console.WriteLine(mesto);
             }
 
             // The city is trimmed before the exact, case-sensitive comparison, so "Kragujevac "
             // still counts but "kragujevac" does not.
             var numberGradovi = studenti.Where(s => s.mesto.Trim().Equals("Kragujevac")).Count();
+            Console.WriteLine(numberGradovi);
 
             var sortedByGodIndeks = studenti.OrderBy(s => s.godina)
                 .ThenBy(s => s.indeks);
 
             foreach(var student in sortedByGodIndeks)
             {
+                Console.WriteLine(student);
             }
 
             // The key is trimmed so that cities differing only by surrounding spaces form one
@@ -76,6 +81,7 @@ namespace Linq___1
                                         .Select(grupa => new { mesto = grupa.Key, br = grupa.Count() });
             foreach(var broj in broj_po_gradu)
             {
+                Console.WriteLine(broj.mesto + " : " + broj.br);
             }
 
             StudijeDataContext dc = new StudijeDataContext();
