@@ -27,6 +27,7 @@ namespace Linq___1.Tests
                 var greske = p.StandardError.ReadToEndAsync();
                 string izlaz = p.StandardOutput.ReadToEnd();
                 p.WaitForExit();
+                Assert.True(p.ExitCode == 0, greske.Result);
                 return izlaz.Split('\n').Select(l => l.TrimEnd('\r')).ToArray();
             }
         }
@@ -80,6 +81,17 @@ namespace Linq___1.Tests
         {
             var linije = Pokreni("2019,Marko,12,Kragujevac", "2018,Ana,7,Beograd", "2019,Jovan,3,Kragujevac ");
             Assert.Equal(new[] { "Kragujevac : 2", "Beograd : 1" }, linije.Skip(13).Take(2));
+        }
+
+        // The report reads the sample rows of stubs/SqlServer/studije.sql through the SQL Server
+        // stand-in; the one student of the CSV takes the first six lines.
+        [Fact]
+        public void IzvestajOIspitima()
+        {
+            var linije = Pokreni("2019,Marko,12,Kragujevac");
+            Assert.Equal("Marko Markovic".PadRight(25) + " : 2, 8.5", linije[6]);
+            Assert.Equal(new[] { "8", "9" }, linije.Skip(7).Take(2).OrderBy(o => o));
+            Assert.Equal(new[] { "Ana Antic".PadRight(25) + " : 0, ", "Jovan Jovanovic".PadRight(25) + " : 1, 10", "10", "" }, linije.Skip(9));
         }
     }
 }
