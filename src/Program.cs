@@ -21,28 +21,30 @@ namespace Linq___1
         {
             List<Student> studenti = new List<Student>();
 
-            StreamReader sr = new StreamReader("studenti.csv");
-            // The first line is a header row, so it is skipped before any record is parsed.
-            sr.ReadLine();
-            while(!sr.EndOfStream)
+            using (StreamReader sr = new StreamReader("studenti.csv"))
             {
-                string line = sr.ReadLine();
-                // Columns are year, name, index and city in that order. A name or city containing
-                // a comma shifts the fields, and a non-numeric year or index makes Int32.Parse
-                // throw.
-                string[] items = line.Split(',');
-                int upisan = Int32.Parse(items[0]);
-                string ime = items[1];
-                int indeks = Int32.Parse(items[2]);
-                string mesto = items[3];
-                Student student = new Student
+                // The first line is a header row, so it is skipped before any record is parsed.
+                sr.ReadLine();
+                while(!sr.EndOfStream)
                 {
-                    godina = upisan,
-                    ime = ime,
-                    indeks = indeks,
-                    mesto = mesto,
-                };
-                studenti.Add(student);
+                    string line = sr.ReadLine();
+                    // Columns are year, name, index and city in that order. A name or city containing
+                    // a comma shifts the fields, and a non-numeric year or index makes Int32.Parse
+                    // throw.
+                    string[] items = line.Split(',');
+                    int upisan = Int32.Parse(items[0]);
+                    string ime = items[1];
+                    int indeks = Int32.Parse(items[2]);
+                    string mesto = items[3];
+                    Student student = new Student
+                    {
+                        godina = upisan,
+                        ime = ime,
+                        indeks = indeks,
+                        mesto = mesto,
+                    };
+                    studenti.Add(student);
+                }
             }
             
             foreach(var student in studenti)
