@@ -7,9 +7,9 @@ namespace Linq___1
 {
     class Program
     {
-        public class Klasa1
+        public class GodinaIIme
         {
-            public Klasa1(int godina, string ime)
+            public GodinaIIme(int godina, string ime)
             {
                 this.godina = godina;
                 this.ime = ime;
@@ -52,7 +52,7 @@ namespace Linq___1
                 Console.WriteLine(student);
             }
 
-            var query = studenti.Select(st => new Klasa1(st.godina, st.ime));
+            var query = studenti.Select(st => new GodinaIIme(st.godina, st.ime));
             foreach(var st in query)
             {
                 Console.WriteLine(st.godina + " " + st.ime);
