@@ -66,8 +66,8 @@ namespace Linq___1
 
             // The city is trimmed before the exact, case-sensitive comparison, so "Kragujevac "
             // still counts but "kragujevac" does not.
-            var numberGradovi = studenti.Where(s => s.mesto.Trim().Equals("Kragujevac")).Count();
-            Console.WriteLine(numberGradovi);
+            var brojIzKragujevca = studenti.Where(s => s.mesto.Trim().Equals("Kragujevac")).Count();
+            Console.WriteLine(brojIzKragujevca);
 
             var sortedByGodIndeks = studenti.OrderBy(s => s.godina)
                 .ThenBy(s => s.indeks);
