@@ -13,8 +13,7 @@ namespace Linq___1
         {
             // The placeholders are numbered out of argument order: {1} is godina and {0} is
             // indeks.
-            String s = String.Format("upisan = {1}, Indeks = {0}, ime = {2}, mesto  = {3} ", indeks, godina, ime, mesto);
-            return s;
+            return String.Format("upisan = {1}, Indeks = {0}, ime = {2}, mesto  = {3} ", indeks, godina, ime, mesto);
         }
     }
 }
